@@ -7,7 +7,6 @@ using PlayFab.ClientModels;
 using Tapdaq;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.Experimental.PlayerLoop;
 
 public class HomeSceneScript : MonoBehaviour
 {
@@ -88,6 +87,9 @@ public class HomeSceneScript : MonoBehaviour
 
         PlayerPrefs.SetString("DiceRollAppPackageIdKey", DiceRollAppPackageId);
         DiceRollAppPackageId = PlayerPrefs.GetString("DiceRollAppPackageIdKey");
+
+        //Show Loading Page On Start
+        StartCoroutine(ShowHomeSceneLoadingPageOnStart());
 
         //Panels Deactivation
         Rate_This_App_Page.SetActive(false);

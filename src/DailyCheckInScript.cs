@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DailyCheckInScript : MonoBehaviour
+{
+    public bool isDailyCheckInButtonClicked;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HourlyCheckInScript : MonoBehaviour
+{
+    public bool isHourlyCheckInButtonClicked;
+}
