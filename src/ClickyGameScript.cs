@@ -204,6 +204,7 @@ public class ClickyGameScript : MonoBehaviour {
     void OnAddUserVirtualCurrencySuccess2(ModifyUserVirtualCurrencyResult result)
     {
         coinBalance = result.Balance;
+        diceController.coinCountText.text = "" + coinBalance;
     }
 
 
@@ -274,6 +275,8 @@ public class ClickyGameScript : MonoBehaviour {
     void OnGetUserInventoryFailure(PlayFabError error)
     {
         print(error.Error);
+
+        Start_Playing_Clicky_Game_Button.interactable = true;
     }
 
 
@@ -282,6 +285,8 @@ public class ClickyGameScript : MonoBehaviour {
         No_Clicky_Points_Page.SetActive(false);
 
         Clicky_Game_Page.SetActive(false);
+
+        diceVisibilityScript.DiceVisible();
     }
 
 

@@ -117,6 +117,7 @@ public class DiceController : MonoBehaviour
         hourlyCheckInScript = FindObjectOfType<HourlyCheckInScript>();
         videoOffers1Script = FindObjectOfType<VideoOffers1Script>();
         videoOffers2Script = FindObjectOfType<VideoOffers2Script>();
+        diceVisibilityScript = FindObjectOfType<DiceVisibilityScript>();
 
 
         Guard_Play_Button.SetActive(false);
@@ -1026,6 +1027,9 @@ public class DiceController : MonoBehaviour
     void OnAddUserVirtualCurrencyFailure2(PlayFabError error)
     {
         print(error.Error);
+        Got_Stamina_Reward_Page.SetActive(false);
+        Stamina_Reward_Page.SetActive(true);
+        Stamina_Reward_Failed_Page.SetActive(true);
     }
 
     private void IncrementOneClickyPointsVirtualCurrency()

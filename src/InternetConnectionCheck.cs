@@ -31,7 +31,9 @@ public class InternetConnectionCheck : MonoBehaviour {
                      SceneManager.LoadScene("NoConnectionScene");
                 }
                 print("No connection"); 
+                www2.Dispose();
             }
+            www.Dispose();
             yield return new WaitForSeconds(12);
         }
     }

@@ -275,7 +275,7 @@ namespace UnityEngine
     }
 
     // A real GET, made when it is created and waited for there; HttpClient follows the http_proxy setting.
-    public class WWW
+    public class WWW : IDisposable
     {
         public readonly int bytesDownloaded;
 
@@ -294,6 +294,11 @@ namespace UnityEngine
             catch (TaskCanceledException)
             {
             }
+        }
+
+        // The answer is read at once, so nothing stays open
+        public void Dispose()
+        {
         }
     }
 

@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using PlayFab;
+using Tapdaq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -303,5 +304,9 @@ public class JobTests : GameTest
         Win();
         Assert.False(bonus.Bonus_Page.activeSelf);
         Assert.False(bonus.Failed_To_Complete_Bonus_Steps_Page.activeSelf);
+        // The player leaves the video before its end
+        bonus.isBonusRewardedVideoAdButtonClicked = true;
+        TDCallbacks.RewardVideoValidated(new TDVideoReward { RewardValid = false });
+        Assert.True(bonus.Failed_To_Complete_Bonus_Steps_Page.activeSelf);
     }
 }

@@ -64,6 +64,9 @@ public class RuleTests : GameTest
         Assert.False(clicky.Time_Count_Timer.activeSelf);
         Assert.True(clicky.Start_Playing_Clicky_Game_Button.interactable);
         Assert.Equal(0, Balance("CP"));
+        Play("ClickyGameScript.BackFromClickyGameOkButton");
+        Assert.False(clicky.Clicky_Game_Page.activeSelf);
+        Assert.NotNull(GameObject.FindWithTag("Cube"));
     }
 
     // One rating point comes with each start; the page comes at the marks
