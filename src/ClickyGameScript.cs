@@ -92,9 +92,9 @@ public class ClickyGameScript : MonoBehaviour {
     }
     public void CloseClickyPageButton()
     {
-        StartCoroutine(CloseClickyPageButtonFuction());
+        StartCoroutine(CloseClickyPageButtonFunction());
     }
-    IEnumerator CloseClickyPageButtonFuction()
+    IEnumerator CloseClickyPageButtonFunction()
     {
         Tapdaq.AdManager.ShowInterstitial("interstitial-ad");
 
@@ -153,9 +153,9 @@ public class ClickyGameScript : MonoBehaviour {
 
     public void ClickyButton()
     {
-        StartCoroutine(ClickyButtonFuction());
+        StartCoroutine(ClickyButtonFunction());
     }
-    IEnumerator ClickyButtonFuction()
+    IEnumerator ClickyButtonFunction()
     {
         ado.PlayOneShot(Button_Click_Sound_1);
 
@@ -257,7 +257,7 @@ public class ClickyGameScript : MonoBehaviour {
 
             Time_Count_Timer.SetActive(true);
 
-            DecremenOnetClickyPointsVirtualCurrency();
+            DecrementOneClickyPointsVirtualCurrency();
 
             Start_Playing_Clicky_Game_Button.interactable = false;
             Close_Clicky_Game_Page_Button.interactable = false;
@@ -290,7 +290,7 @@ public class ClickyGameScript : MonoBehaviour {
     }
 
 
-    private void DecremenOnetClickyPointsVirtualCurrency()
+    private void DecrementOneClickyPointsVirtualCurrency()
     {
 		byte amount = 1;
 		

@@ -295,7 +295,7 @@ public class DiceController : MonoBehaviour
         Instantiate(Cube, throwSpawn.position, throwSpawn.rotation);
         PlayButton_Enable_Disable.SetActive(false);
         StartCoroutine(NextThrowWait());
-        StartCoroutine(LoBottunPointUpdateWait());
+        StartCoroutine(LoButtonPointUpdateWait());
         bonusPageScript.IncrementBonusPageCount();
     }
 
@@ -316,7 +316,7 @@ public class DiceController : MonoBehaviour
         PlayButton_Enable_Disable.SetActive(true);
     }
 
-    IEnumerator LoBottunPointUpdateWait()
+    IEnumerator LoButtonPointUpdateWait()
     {
         yield return new WaitForSeconds(2.7f);
 
@@ -399,7 +399,7 @@ public class DiceController : MonoBehaviour
     }
 
 
-    IEnumerator LoBottunPointUpdateWait11()
+    IEnumerator LoButtonPointUpdateWait11()
     {
         yield return new WaitForSeconds(2.7f);
 
