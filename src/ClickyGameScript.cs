@@ -192,7 +192,7 @@ public class ClickyGameScript : MonoBehaviour {
             Amount = (byte)clickyButtonClicksCount
         };
 
-        PlayFabClientAPI.AddUserVirtualCurrency(request, OnAddUserVirtualCurrencySuccess2, OnAddUserVirtualCurrencyFailure2);
+        PlayFabClientAPI.AddUserVirtualCurrency(request, OnAddUserVirtualCurrencySuccess, OnAddUserVirtualCurrencyFailure);
 
         clickyGameCollectableCoinText.text = "" + clickyButtonClicksCount;
         
@@ -201,14 +201,14 @@ public class ClickyGameScript : MonoBehaviour {
         clickyButtonClicksCount = (byte)0;
     }
 
-    void OnAddUserVirtualCurrencySuccess2(ModifyUserVirtualCurrencyResult result)
+    void OnAddUserVirtualCurrencySuccess(ModifyUserVirtualCurrencyResult result)
     {
         coinBalance = result.Balance;
         diceController.coinCountText.text = "" + coinBalance;
     }
 
 
-    void OnAddUserVirtualCurrencyFailure2(PlayFabError error)
+    void OnAddUserVirtualCurrencyFailure(PlayFabError error)
     {
         print(error.Error);
     }

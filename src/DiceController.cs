@@ -600,10 +600,10 @@ public class DiceController : MonoBehaviour
             // Virtual Currency Amount cannot be negative.
             Amount = incrementCoinAmount
         };
-        PlayFabClientAPI.AddUserVirtualCurrency(request, OnAddUserVirtualCurrencySuccess3, OnAddUserVirtualCurrencyFailure3);
+        PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementOneCoinSuccess, OnIncrementOneCoinFailure);
         incrementCoinAmount = 0;
     }
-    void OnAddUserVirtualCurrencySuccess3(ModifyUserVirtualCurrencyResult result)
+    void OnIncrementOneCoinSuccess(ModifyUserVirtualCurrencyResult result)
     {
         coinsHolder = result.Balance;
         coinCountText.text = string.Empty + coinsHolder;
@@ -611,7 +611,7 @@ public class DiceController : MonoBehaviour
         ShowNormalRatingPageAfterSomeCoinsWinning();
     }
 
-    void OnAddUserVirtualCurrencyFailure3(PlayFabError error)
+    void OnIncrementOneCoinFailure(PlayFabError error)
     {
         print(error.Error);
     }
@@ -1013,10 +1013,10 @@ public class DiceController : MonoBehaviour
             // Virtual Currency Amount cannot be negative.
             Amount = incrementStaminaAmount
         };
-        PlayFabClientAPI.AddUserVirtualCurrency(request, OnAddUserVirtualCurrencySuccess2, OnAddUserVirtualCurrencyFailure2);
+        PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementStaminaSuccess, OnIncrementStaminaFailure);
         incrementStaminaAmount = 0;
     }
-    void OnAddUserVirtualCurrencySuccess2(ModifyUserVirtualCurrencyResult result)
+    void OnIncrementStaminaSuccess(ModifyUserVirtualCurrencyResult result)
     {
         staminaBalance = result.Balance;
         Guard_Play_Button.SetActive(false);
@@ -1024,7 +1024,7 @@ public class DiceController : MonoBehaviour
         Play_Button_Lo.interactable = true;
     }
 
-    void OnAddUserVirtualCurrencyFailure2(PlayFabError error)
+    void OnIncrementStaminaFailure(PlayFabError error)
     {
         print(error.Error);
         Got_Stamina_Reward_Page.SetActive(false);
@@ -1229,16 +1229,16 @@ public class DiceController : MonoBehaviour
             // Virtual Currency Amount cannot be negative.
             Amount = incrementRatingPointsAmount
         };
-        PlayFabClientAPI.AddUserVirtualCurrency(request, OnAddUserVirtualCurrencySuccess4, OnAddUserVirtualCurrencyFailure4);
+        PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementHundredRatingPointsSuccess, OnIncrementHundredRatingPointsFailure);
         incrementRatingPointsAmount = 0;
     }
-    void OnAddUserVirtualCurrencySuccess4(ModifyUserVirtualCurrencyResult result)
+    void OnIncrementHundredRatingPointsSuccess(ModifyUserVirtualCurrencyResult result)
     {
         ratingsPageCount = result.Balance;
 
     }
 
-    void OnAddUserVirtualCurrencyFailure4(PlayFabError error)
+    void OnIncrementHundredRatingPointsFailure(PlayFabError error)
     {
         print(error.Error);
     }

@@ -352,12 +352,12 @@ public class HomeSceneScript : MonoBehaviour
 
         };
 
-        PlayFabClientAPI.AddUserVirtualCurrency(request, OnAddUserVirtualCurrencySuccess2, OnAddUserVirtualCurrencyFailure2);
+        PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementFiftyCoinSuccess, OnIncrementFiftyCoinFailure);
         add = 0;
     }
 
     //Increment 50 Coin On Success
-    void OnAddUserVirtualCurrencySuccess2(ModifyUserVirtualCurrencyResult result)
+    void OnIncrementFiftyCoinSuccess(ModifyUserVirtualCurrencyResult result)
     {
         diceController.PlayCoinWinSound();
         AndroidNativeFunctions.ShowToast("Successfully credited 50 Coins.");
@@ -366,7 +366,7 @@ public class HomeSceneScript : MonoBehaviour
     }
 
     //Increment 50 Coin On Failure
-    void OnAddUserVirtualCurrencyFailure2(PlayFabError error)
+    void OnIncrementFiftyCoinFailure(PlayFabError error)
     {
         print(error.Error);
     }
@@ -384,17 +384,17 @@ public class HomeSceneScript : MonoBehaviour
 
         };
 
-        PlayFabClientAPI.AddUserVirtualCurrency(request, OnAddUserVirtualCurrencySuccess3, OnAddUserVirtualCurrencyFailure3);
+        PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementHundredRatingPointsSuccess, OnIncrementHundredRatingPointsFailure);
         add = 0;
     }
 
     //Increment 100RP On Success
-    void OnAddUserVirtualCurrencySuccess3(ModifyUserVirtualCurrencyResult result)
+    void OnIncrementHundredRatingPointsSuccess(ModifyUserVirtualCurrencyResult result)
     {
     }
 
     //Increment 100RP On Failure
-    void OnAddUserVirtualCurrencyFailure3(PlayFabError error)
+    void OnIncrementHundredRatingPointsFailure(PlayFabError error)
     {
         print(error.Error);
     }
