@@ -268,9 +268,6 @@ public class ClickyGameScript : MonoBehaviour {
 
             Start_Playing_Clicky_Game_Button.interactable = true;
         }
-
-		requiredPoints = 0;
-		userPoints = 0;
     }
     void OnGetUserInventoryFailure(PlayFabError error)
     {
@@ -292,17 +289,13 @@ public class ClickyGameScript : MonoBehaviour {
 
     private void DecrementOneClickyPointsVirtualCurrency()
     {
-		byte amount = 1;
-		
         var request = new SubtractUserVirtualCurrencyRequest
         {
             VirtualCurrency = "CP",
-            Amount = amount // int
+            Amount = 1
         };
         
 		PlayFabClientAPI.SubtractUserVirtualCurrency(request, OnSubtractUserVirtualCurrencySuccess, OnSubtractUserVirtualCurrencyFailure);
-    
-	   	amount = 0;
 	}
     void OnSubtractUserVirtualCurrencySuccess(ModifyUserVirtualCurrencyResult result)
     {
@@ -310,9 +303,6 @@ public class ClickyGameScript : MonoBehaviour {
         // result values
         diceController.clickyPointCountText.text = "" + balance;
 		diceController.clickyPointsRemainingCountText.text = "" + balance;
-
-		balance = 0;
-
 	}
     void OnSubtractUserVirtualCurrencyFailure(PlayFabError error)
     {

@@ -591,17 +591,15 @@ public class DiceController : MonoBehaviour
 
     private void IncrementOneCoinVirtualCurrency()
     {
-        int incrementCoinAmount = 1;
         var request = new AddUserVirtualCurrencyRequest
         {
             // The name of the virtual currency, which is defined in the title's economy configuration.
             VirtualCurrency = "CO",
             // The amount to increment the user's balance of the specified virtual currency.
             // Virtual Currency Amount cannot be negative.
-            Amount = incrementCoinAmount
+            Amount = 1
         };
         PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementOneCoinSuccess, OnIncrementOneCoinFailure);
-        incrementCoinAmount = 0;
     }
     void OnIncrementOneCoinSuccess(ModifyUserVirtualCurrencyResult result)
     {
@@ -618,17 +616,15 @@ public class DiceController : MonoBehaviour
 
     private void DecrementOneStaminaVirtualCurrency()
     {
-        int subtractStaminaAmount = 1;
         var request = new SubtractUserVirtualCurrencyRequest
         {
             // The name of the virtual currency, which is defined in the title's economy configuration.
             VirtualCurrency = "ST",
             // The amount to decrement the user's balance of the specified virtual currency.
             // Virtual Currency Amount cannot be negative.
-            Amount = subtractStaminaAmount
+            Amount = 1
         };
         PlayFabClientAPI.SubtractUserVirtualCurrency(request, OnSubtractUserVirtualCurrencySuccess, OnSubtractUserVirtualCurrencyFailure);
-        subtractStaminaAmount = 0;
     }
 
 
@@ -1004,17 +1000,15 @@ public class DiceController : MonoBehaviour
 
     private void IncrementStaminaVirtualCurrency()
     {
-        int incrementStaminaAmount = 5;
         var request = new AddUserVirtualCurrencyRequest
         {
             // The name of the virtual currency, which is defined in the title's economy configuration.
             VirtualCurrency = "ST",
             // The amount to increment the user's balance of the specified virtual currency.
             // Virtual Currency Amount cannot be negative.
-            Amount = incrementStaminaAmount
+            Amount = 5
         };
         PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementStaminaSuccess, OnIncrementStaminaFailure);
-        incrementStaminaAmount = 0;
     }
     void OnIncrementStaminaSuccess(ModifyUserVirtualCurrencyResult result)
     {
@@ -1034,17 +1028,15 @@ public class DiceController : MonoBehaviour
 
     private void IncrementOneClickyPointsVirtualCurrency()
     {
-        int incrementClickyPointsAmount = 1;
         var request = new AddUserVirtualCurrencyRequest
         {
             // The name of the virtual currency, which is defined in the title's economy configuration.
             VirtualCurrency = "CP",
             // The amount to increment the user's balance of the specified virtual currency.
             // Virtual Currency Amount cannot be negative.
-            Amount = incrementClickyPointsAmount
+            Amount = 1
         };
         PlayFabClientAPI.AddUserVirtualCurrency(request, OnAddUserVirtualCurrencySuccess, OnAddUserVirtualCurrencyFailure);
-        incrementClickyPointsAmount = 0;
     }
     void OnAddUserVirtualCurrencySuccess(ModifyUserVirtualCurrencyResult result)
     {
@@ -1092,8 +1084,6 @@ public class DiceController : MonoBehaviour
             Play_Button_Lo.interactable = false;
         }
         coins = 0;
-        stamina = 0;
-        clicky = 0;
     }
 
     void OnGetUserInventoryFailure(PlayFabError error)
@@ -1220,17 +1210,15 @@ public class DiceController : MonoBehaviour
 
     private void IncrementHundredRatingPointsVirtualCurrency()
     {
-        int incrementRatingPointsAmount = 100;
         var request = new AddUserVirtualCurrencyRequest
         {
             // The name of the virtual currency, which is defined in the title's economy configuration.
             VirtualCurrency = "RP",
             // The amount to increment the user's balance of the specified virtual currency.
             // Virtual Currency Amount cannot be negative.
-            Amount = incrementRatingPointsAmount
+            Amount = 100
         };
         PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementHundredRatingPointsSuccess, OnIncrementHundredRatingPointsFailure);
-        incrementRatingPointsAmount = 0;
     }
     void OnIncrementHundredRatingPointsSuccess(ModifyUserVirtualCurrencyResult result)
     {

@@ -344,16 +344,14 @@ public class HomeSceneScript : MonoBehaviour
     //Increment 50 Coin
     void IncrementFiftyCoinVirtualCurrency()
     {
-        int add = 50;
         var request = new AddUserVirtualCurrencyRequest
         {
             VirtualCurrency = "CO",
-            Amount = add
+            Amount = 50
 
         };
 
         PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementFiftyCoinSuccess, OnIncrementFiftyCoinFailure);
-        add = 0;
     }
 
     //Increment 50 Coin On Success
@@ -376,16 +374,14 @@ public class HomeSceneScript : MonoBehaviour
     //Increment 100 RP
     void IncrementHundredRatingPointsVirtualCurrency()
     {
-        int add = 100;
         var request = new AddUserVirtualCurrencyRequest
         {
             VirtualCurrency = "RP",
-            Amount = add
+            Amount = 100
 
         };
 
         PlayFabClientAPI.AddUserVirtualCurrency(request, OnIncrementHundredRatingPointsSuccess, OnIncrementHundredRatingPointsFailure);
-        add = 0;
     }
 
     //Increment 100RP On Success
@@ -402,16 +398,14 @@ public class HomeSceneScript : MonoBehaviour
     //Decrement 4 RP
     void DecrementFourRatingsPointsVirtualCurrency()
     {
-        int subtract = 4;
         var request = new SubtractUserVirtualCurrencyRequest
         {
             VirtualCurrency = "RP",
-            Amount = subtract
+            Amount = 4
 
         };
 
         PlayFabClientAPI.SubtractUserVirtualCurrency(request, OnSubtractUserVirtualCurrencySuccess, OnSubtractUserVirtualCurrencyFailure);
-        subtract = 0;
     }
 
 
@@ -430,16 +424,14 @@ public class HomeSceneScript : MonoBehaviour
     IEnumerator ShowRateThisAppPage()
     {
         yield return new WaitForSeconds(0);
-        int add = 1; //Can Be Any Number But I'm Using 1 So That We Will Get The Current User Ratings Point Exactly From Server.
         var request = new AddUserVirtualCurrencyRequest
         {
             VirtualCurrency = "RP",
-            Amount = add
+            Amount = 1 //Can Be Any Number But I'm Using 1 So That We Will Get The Current User Ratings Point Exactly From Server.
 
         };
 
         PlayFabClientAPI.AddUserVirtualCurrency(request, OnAddUserVirtualCurrencySuccess, OnAddUserVirtualCurrencyFailure);
-        add = 0;
     }
 
     //Show Rate This App Page On Success
@@ -461,7 +453,6 @@ public class HomeSceneScript : MonoBehaviour
                 Rate_This_App_Page.SetActive(true);
             }
         }
-        balanceRatingPoint = 0;
     }
 
 
@@ -543,11 +534,6 @@ public class HomeSceneScript : MonoBehaviour
             GetUserVirtualCurrency = true
         };
 
-        PlayerProfileViewConstraints hide = new PlayerProfileViewConstraints
-        {
-            ShowLocations = true,
-        };
-
         PlayFab.PlayFabSettings.TitleId = "YOUR_TITLE_ID";
         GetPlayerCombinedInfoRequest request = new GetPlayerCombinedInfoRequest()
         {
@@ -576,8 +562,6 @@ public class HomeSceneScript : MonoBehaviour
         clickyPointsTextValue.text = string.Empty + userClickyPoints;
 
         userDisplayName = null;
-        userStaminas = 0;
-        userClickyPoints = 0;
 
     }
 

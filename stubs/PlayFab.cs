@@ -119,11 +119,6 @@ namespace PlayFab.ClientModels
         public bool GetUserVirtualCurrency;
     }
 
-    public class PlayerProfileViewConstraints
-    {
-        public bool ShowLocations;
-    }
-
     public class GetPlayerCombinedInfoRequest
     {
         public string PlayFabId;
