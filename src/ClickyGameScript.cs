@@ -10,7 +10,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public class ClickyGameScript : MonoBehaviour {
 
-    private AudioSource ado;
+    private AudioSource audioSource;
 
     DiceController diceController;
 	DiceVisibilityScript diceVisibilityScript;
@@ -47,7 +47,7 @@ public class ClickyGameScript : MonoBehaviour {
 
     void Awake () {
 
-        ado = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
 
 		diceController = FindObjectOfType<DiceController>();
     }
@@ -157,7 +157,7 @@ public class ClickyGameScript : MonoBehaviour {
     }
     IEnumerator ClickyButtonFunction()
     {
-        ado.PlayOneShot(Button_Click_Sound_1);
+        audioSource.PlayOneShot(Button_Click_Sound_1);
 
         clickyButtonClicksCount++;
 

@@ -75,12 +75,12 @@ public class DiceController : MonoBehaviour
     public Button Play_Button_Lo;
     public Button Play_Button_Hi;
     public Button Open_Clicky_Page_Button;
-    private AudioSource ado;
+    private AudioSource audioSource;
     public int adsShowingRate;
     public bool isPlayAdsButtonClicked;
     private string DiceRollAppPackageId;
 
-    private string getPlayfabId;
+    private string playfabId;
     
     private int previousDiceDotCount;
     public int coinsHolder;
@@ -123,7 +123,7 @@ public class DiceController : MonoBehaviour
         Guard_Play_Button.SetActive(false);
         Round_Lose_Popup_Board.SetActive(false);
         HideWinShowTextBackground();
-        ado = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         Loading_Notification.SetActive(false);
         Ready_Notification.SetActive(false);
         Showing_Ads_Page.SetActive(false);
@@ -164,7 +164,7 @@ public class DiceController : MonoBehaviour
         AdManager.LoadRewardedVideo("rewarded-video-ad");
 
 
-        getPlayfabId = PlayerPrefs.GetString("SavePlayfabId", string.Empty);
+        playfabId = PlayerPrefs.GetString("SavePlayfabId", string.Empty);
         RetrieveUserGamePointsDataFromPlayDatabaseOnStart();
 
         
@@ -763,52 +763,52 @@ public class DiceController : MonoBehaviour
 
     private void PlayDiceDropSound1()
     {
-        ado.PlayOneShot(dice_Drop_Sound_1);
+        audioSource.PlayOneShot(dice_Drop_Sound_1);
     }
 
     private void PlayDiceDropSound2()
     {
-        ado.PlayOneShot(dice_Drop_Sound_2);
+        audioSource.PlayOneShot(dice_Drop_Sound_2);
     }
 
     private void PlayDiceDropSound3()
     {
-        ado.PlayOneShot(dice_Drop_Sound_3);
+        audioSource.PlayOneShot(dice_Drop_Sound_3);
     }
 
     private void PlayDiceDropSound4()
     {
-        ado.PlayOneShot(dice_Drop_Sound_4);
+        audioSource.PlayOneShot(dice_Drop_Sound_4);
     }
 
     private void PlayDiceDropSound5()
     {
-        ado.PlayOneShot(dice_Drop_Sound_5);
+        audioSource.PlayOneShot(dice_Drop_Sound_5);
     }
 
     private void PlayDiceDropSound6()
     {
-        ado.PlayOneShot(dice_Drop_Sound_6);
+        audioSource.PlayOneShot(dice_Drop_Sound_6);
     }
 
     public void PlayCoinWinSound()
     {
-        ado.PlayOneShot(Coin_Win_Sound);
+        audioSource.PlayOneShot(Coin_Win_Sound);
     }
 
     public void PlayStaminaLoseSound()
     {
-        ado.PlayOneShot(Stamina_Lose_Sound);
+        audioSource.PlayOneShot(Stamina_Lose_Sound);
     }
 
     public void PlayReceivedStaminaSound()
     {
-        ado.PlayOneShot(Received_Stamina_Sound);
+        audioSource.PlayOneShot(Received_Stamina_Sound);
     }
 
     public void PlayCelebrationSound()
     {
-        ado.PlayOneShot(Celebration_Sound);
+        audioSource.PlayOneShot(Celebration_Sound);
     }
 
     private void BackButtonPress()

@@ -48,7 +48,7 @@ public class HomeSceneScript : MonoBehaviour
     public string latestVersion;
 
     //Playfab Id
-    string getPlayfabId;
+    string playfabId;
 
     string JsonDataString;
     public string OriginalJsonSite;
@@ -103,7 +103,7 @@ public class HomeSceneScript : MonoBehaviour
         androidId = AndroidNativeFunctions.GetAndroidID();
 
         //Get Playfab Id
-        getPlayfabId = PlayerPrefs.GetString("SavePlayfabId", string.Empty);
+        playfabId = PlayerPrefs.GetString("SavePlayfabId", string.Empty);
 
         //Get Show Privacy Policy Page Count
         showPrivacyPolicyPageCount = PlayerPrefs.GetInt("PrivacyPolicyAccetedKey");
@@ -160,7 +160,7 @@ public class HomeSceneScript : MonoBehaviour
     //Contact Us
     public void ContactUsButton()
     {
-        string message = "Dear Sir," + System.Environment.NewLine + System.Environment.NewLine + "My User Id is : " + getPlayfabId + System.Environment.NewLine + " " + System.Environment.NewLine + " " + System.Environment.NewLine;
+        string message = "Dear Sir," + System.Environment.NewLine + System.Environment.NewLine + "My User Id is : " + playfabId + System.Environment.NewLine + " " + System.Environment.NewLine + " " + System.Environment.NewLine;
 
         string subject = string.Empty;
         string address = "support@mail.example";
@@ -537,7 +537,7 @@ public class HomeSceneScript : MonoBehaviour
         PlayFab.PlayFabSettings.TitleId = "YOUR_TITLE_ID";
         GetPlayerCombinedInfoRequest request = new GetPlayerCombinedInfoRequest()
         {
-            PlayFabId = getPlayfabId,
+            PlayFabId = playfabId,
             InfoRequestParameters = infoParams,
         };
 
